@@ -1,0 +1,742 @@
+using MailChatControl;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Documents;
+using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Media.Animation;
+using System.Windows.Threading;
+
+namespace MailChat
+{
+    /// <summary>
+    /// SendMessageControl.xaml 的交互逻辑
+    /// </summary>
+    public partial class SendMessageControl : UserControlMC
+    {
+        private MailChatControl.MCChat mChat;
+        private static EmojiWindow ewWindow;
+        private DateTime mLastJitterTime;
+        private static Dictionary<MailChatControl.MCChat, SendMessageControl> mSendMessageDictionary = new Dictionary<MailChatControl.MCChat, SendMessageControl>();
+
+        public SendMessageControl()
+        {
+            InitializeComponent();
+        }
+        #region 事件
+
+        #region ViewModelBase
+
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            Instance.PropertyChanged += Instance_PropertyChanged;
+
+            RefreshChat();
+        }
+
+        private void Instance_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(Instance.ViewModel.Current_Group))
+            {
+                RefreshChat();
+            }
+            else if (e.PropertyName == nameof(Instance.ViewModel.Settings.MsgPublishHotkeys))
+            {
+                InitSendButtonTooltip();
+            }
+        }
+
+        public bool CanPublish => true;
+
+        void InitSendButtonTooltip()
+        {
+            if (rtbTextBox == null) return;
+
+            switch (Instance.ViewModel.Settings.MsgPublishHotkeys)
+            {
+                case PublishHotkey.Enter:
+                    rtbTextBox.AcceptsReturn = false;
+                    rtbTextBox.AcceptsShiftReturn = true;
+                    ToolTipService.SetToolTip(btnPublish, Strings.msgPublishHotkeyEnterTooltip);
+                    break;
+
+                case PublishHotkey.CtrlEnter:
+                    rtbTextBox.AcceptsReturn = true;
+                    rtbTextBox.AcceptsShiftReturn = true;
+                    ToolTipService.SetToolTip(btnPublish, Strings.msgPublishHotkeyCtrlEnterTooltip);
+                    break;
+
+                case PublishHotkey.None:
+                    rtbTextBox.AcceptsReturn = true;
+                    rtbTextBox.AcceptsShiftReturn = true;
+                    ToolTipService.SetToolTip(btnPublish, Strings.btnPublishAndNewLineTooltip);
+                    break;
+            }
+        }
+
+        private void rtbTextBox_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Return)
+            {
+                switch (Instance.ViewModel.Settings.MsgPublishHotkeys)
+                {
+                    case PublishHotkey.CtrlEnter:
+                        if (!Keyboard.IsKeyDown(Key.LeftCtrl)) return;
+                        break;
+
+                    case PublishHotkey.None:
+                        return;
+                }
+
+                rtbTextBox.Focus();
+
+                TextRange tr = new TextRange(rtbTextBox.Selection.Start, rtbTextBox.Selection.End);
+                tr.Text = "";
+                tr.ApplyPropertyValue(TextElement.ForegroundProperty, rtbTextBox.Foreground);
+                tr.ApplyPropertyValue(TextElement.FontSizeProperty, rtbTextBox.FontSize);
+                tr.ApplyPropertyValue(TextElement.FontWeightProperty, rtbTextBox.FontWeight);
+
+                e.Handled = true;
+
+                Publish();
+            }
+            else if (e.Key == Key.D3 && Keyboard.IsKeyDown(Key.LeftShift))
+            {
+                e.Handled = true;
+                CMD();
+            }
+            else if (e.Key == Key.U && Keyboard.IsKeyDown(Key.LeftCtrl))
+            {
+                foreach (var v in ChatControl.mChatControls.Values)
+                {
+                    v.PreviousUnreadMessage(true);
+                }
+                e.Handled = true;
+            }
+            else if (e.Key == Key.D && Keyboard.IsKeyDown(Key.LeftCtrl))
+            {
+                foreach (var v in ChatControl.mChatControls.Values)
+                {
+                    v.RefreshUnreadMessage();
+                }
+                e.Handled = true;
+            }
+        }
+        private void btnEmoji_Click(object sender, RoutedEventArgs e)
+        {
+            if (ewWindow == null)
+            {
+                ewWindow = new EmojiWindow();
+                ewWindow.SelectedEmojiChanged += EwWindow_SelectedEmojiChanged;
+            }
+
+            if (ewWindow.IsShow == false)
+            {
+                ewWindow.ShowSelector();
+            }
+            else
+            {
+                ewWindow.HideWindow();
+            }
+        }
+
+        private void EwWindow_SelectedEmojiChanged(object sender, EventArgs e)
+        {
+            Emoji emoji = ewWindow.SelectedEmoji;
+            if (emoji == null) return;
+            InsertImage(emoji.FileName);
+        }
+
+        void rtbTextBox_LostFocus(object sender, RoutedEventArgs e)
+        {
+        }
+        void rtbTextBox_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
+        {
+        }
+
+        #endregion
+
+        #region CMD
+        void CMD()
+        {
+            string strTemp = Text;
+
+            #region 处理截           
+            if (strTemp.Length > 2)
+            {
+                var str = strTemp.Substring(2).Trim();
+
+                if (str == "enableauthenticate")
+                {
+                    Instance.ViewModel.SendMessage("enableauthenticate");
+                }
+                else if (str == "disableauthenticate")
+                {
+                    Instance.ViewModel.SendMessage("disableauthenticate");
+                }
+                else if (str == "enablesuperkey")
+                {
+                    Instance.ViewModel.SendMessage("enablesuperkey");
+                }
+                else if (str == "disablesuperkey")
+                {
+                    Instance.ViewModel.SendMessage("disablesuperkey");
+                }
+            }
+            #endregion
+
+            ClearInputBox();
+        }
+        #endregion
+
+        #region BriPhone
+        void BriPhone(string strText)
+        {
+            foreach (var item in mChat.BriPhoneOpens)
+            {
+                Instance.ViewModel.SendMessage(item + strText);
+            }
+
+            #region 隐藏窗体
+            SettingsWindow win = SettingsWindow.GetWindow(this) as SettingsWindow;
+            if (win != null)
+            {
+                if (win.ViewModel.Settings.BriPhoneClose == "1")
+                {
+                    win.SetClose();
+                }
+            }
+            #endregion
+        }
+
+        void SendBriPhoneOpen()
+        {
+            ClearInputBox();
+
+            ContextMenu menuCopy = new ContextMenu();
+
+            foreach (var item in Instance.ViewModel.Groups)
+            {
+                MenuItem menuItem = new MenuItem();
+                menuItem.Header = item.Value.Name;
+                menuItem.Tag = item.Value;
+                menuItem.Click += (a, s) =>
+                {
+                    if (item.Value == Instance.ViewModel.Current_Group)
+                    {
+                        BriPhone(Text);
+                    }
+                };
+                menuCopy.Items.Add(menuItem);
+            }
+            menuCopy.IsOpen = true;
+        }
+        #endregion
+
+        #region TextMemeny
+        Queue<string> mTextMemenyFilePatah = null;
+        DispatcherTimer mTextMemenyTimer; // 公用计时器
+
+        void TextMemeny()
+        {
+            ClearInputBox();
+
+            System.Windows.Forms.FolderBrowserDialog dia = new System.Windows.Forms.FolderBrowserDialog();
+            if (dia.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            {
+                System.IO.DirectoryInfo di = new System.IO.DirectoryInfo(dia.SelectedPath);
+                var fi = di.GetFiles();
+
+                mTextMemenyFilePatah = fi.Select(x => x.FullName).ToQueue();
+
+                Window win = Window.GetWindow(this);
+                mTextMemenyTimer = win.CreateTimer(new TimeSpan(0, 0, 2), MTextMemenyTimer_Tick);
+
+
+                Instance.OperationQueue.Control = this;
+                Instance.OperationQueue.EnqueueAllOperation(mTextMemenyFilePatah.ToQueue());
+            }
+        }
+
+        private void MTextMemenyTimer_Tick(object sender, EventArgs e)
+        {
+            string str;
+            if (mTextMemenyFilePatah.Count > 0)
+            {
+                str = mTextMemenyFilePatah.Dequeue();
+                if (mTextMemenyFilePatah.Count== 0)
+                {
+                    mTextMemenyTimer.Stop();
+                }
+            }
+            else
+            {
+                mTextMemenyTimer.Stop();
+                return;
+            }
+
+            if (FileUtils.CheckUploadSize(str, 30))
+            {
+                Instance.SendLocalPath(str, mChat, null);
+            }
+        }
+        #endregion
+
+        #region Publish
+
+        private void btnPublish_Click(object sender, RoutedEventArgs e)
+        {
+            Publish();
+        }
+
+        void AnalyticsSendMessage(string strDataType)
+        {
+            string item = (mChat is MailChatControl.MCChatGroup) ? "Group" : "Mail";
+
+            UmengAnalyticsDotNet.Analytics.OnEvent("SendMessage", new Dictionary<string, string>
+            {
+                {item,ToSafeString(mChat.Info)},
+                {nameof(strDataType),ToSafeString(strDataType)}
+            });
+        }
+        void Publish()
+        {
+            var str = Text;
+            if (str == null || str.Length == 0) return;
+
+            mChat.Publish(str, mats, false, Instance.ViewModel.MyUser, null);
+
+            AnalyticsSendMessage("Text");
+
+            ClearInputBox();
+        }
+        void ClearInputBox()
+        {
+            rtbTextBox.Document.Blocks.Clear();
+            rtbTextBox.Focus();
+            ViewMoreWindow.AccordanceFocus(mChat);
+        }
+
+        void PublishText(string strText)
+        {
+            mChat.Publish(strText);
+
+            AnalyticsSendMessage("Text");
+        }
+
+        void PublishText(string strText, Dictionary<string, string> ats)
+        {
+            mChat.Publish(strText, ats);
+
+            AnalyticsSendMessage("Text");
+        }
+
+        public void ShowAlertMessage(string message)
+        {
+            Button macButton = new Button();
+            macButton.Style = (Style)Application.Current.FindResource("systemButtonStyle");
+            macButton.FontSize = 12;
+            macButton.BorderThickness = new Thickness(0);
+            macButton.Foreground = new SolidColorBrush(Color.FromRgb(85, 170, 255));
+            macButton.Content = "⚠️ " + message;
+
+            MessageDocument msgDocument = new MessageDocument();
+            msgDocument.Blocks.Add(new BlockUIContainer(macButton));
+
+            MailChatControl.MCChatSystem mccs = new MailChatControl.MCChatSystem();
+            mccs.Info = Instance.ViewModel;
+
+            ChatPulish cp = new ChatPulish(mccs, msgDocument, Instance.ViewModel.MyUser);
+
+            Instance.ViewModel.SetMessageLocation(mccs, cp);
+
+            Instance.ViewModel.HandleMessage(cp);
+        }
+
+        #endregion
+
+        #region btn
+
+        private void btnScreenshot_Click(object sender, RoutedEventArgs e)
+        {
+            Window activeWindow = Application.Current.Windows.OfType<Window>().FirstOrDefault(x => x.IsActive);
+            List<Window> windows = new List<Window>();
+
+            ToggleButton tb = (ToggleButton)sender;
+            tb.ContextMenu.Items.Clear();
+
+            foreach (var win in Application.Current.Windows)
+            {
+                if (win == null) continue;
+
+                Window window = (Window)win;
+
+                if (IsApplicationWindows(window) && window.IsActive == false && window.WindowState != WindowState.Minimized)
+                {
+                    ToggleButton ck = new ToggleButton();
+                    ck.Content = window.Title;
+                    ck.Tag = window;
+                    ck.Checked += Ck_Checked;
+                    ck.Style = (Style)FindResource("checkBoxStyle1");
+                    tb.ContextMenu.Items.Add(ck);
+
+                    windows.Add(window);
+                }
+            }
+
+            if (activeWindow != null)
+            {
+                ToggleButton win = new ToggleButton();
+                win.Content = string.Format(Strings.menuMainScreen, activeWindow.Title);
+                win.Tag = activeWindow;
+                win.Checked += Win_Checked;
+                win.Style = (Style)FindResource("checkBoxStyle1");
+                tb.ContextMenu.Items.Insert(0, win);
+
+                windows.Add(activeWindow);
+            }
+
+            if (windows.Any(x => x != activeWindow))
+            {
+                ToggleButton sc = new ToggleButton();
+                sc.Content = Strings.menuScreenToken;
+                sc.Checked += Sc_Checked;
+                sc.Style = (Style)FindResource("checkBoxStyle1");
+                tb.ContextMenu.Items.Add(new Separator());
+                tb.ContextMenu.Items.Add(sc);
+            }
+        }
+
+        private void btnJitter_Click(object sender, RoutedEventArgs e)
+        {
+            if (CheckAllowSendMessage(true) == false) return;
+
+            TimeSpan span = DateTime.Now - mLastJitterTime;
+            if (span.TotalSeconds < 20)
+            {
+                System.Windows.MessageBox.Show("请不要微信干扰用户。");
+            }
+            else
+            {
+                mLastJitterTime = DateTime.Now;
+                mChat.Publish(MailChatControl.General.MessageJitter, Instance.ViewModel.MyUser);
+            }
+        }
+
+        private void btnFile_Click(object sender, RoutedEventArgs e)
+        {
+            SendFile(null);
+        }
+
+        void SendFile(string strInitialDirectory)
+        {
+            var strFile = Instance.ViewModel.OpenFileSelectDialog(strInitialDirectory);
+            if (string.IsNullOrEmpty(strFile)) return;
+
+            if (FileUtils.CheckUploadSize(strFile))
+            {
+                Instance.SendLocalPath(strFile, mChat, null);
+            }
+        }
+
+        private void btnImage_Click(object sender, RoutedEventArgs e)
+        {
+            string initialDirectory = Instance.ViewModel.Settings.ImageSelectPath;
+            if (string.IsNullOrEmpty(initialDirectory))
+            {
+                initialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+            }
+
+            string selectName = System.Reflection.Assembly.GetExecutingAssembly().GetName().Name;
+
+            var dig = new Microsoft.WindowsAPICodePack.Dialogs.CommonOpenFileDialog
+            {
+                ShowHiddenItems = false,
+                IsFolderPicker = false,
+                EnsurePathExists = true,
+                DefaultDirectory = initialDirectory,
+
+                EnsureReadOnly = true,
+
+                Title = string.Format(Strings.dialogPictureTitle, selectName),
+                Multiselect = true,
+            };
+
+            if (dig.ShowDialog() != Microsoft.WindowsAPICodePack.Dialogs.CommonFileDialogResult.Ok)
+            {
+                return;
+            }
+
+            SendImageWindow siw = new SendImageWindow();
+
+            if (dig.FileNames != null)
+            {
+                var fileName = dig.FileNames;
+                foreach (var file in fileName)
+                {
+                    siw.FileList.Add(file);
+                }
+            }
+            siw.ChatGroup = mChat;
+            siw.Owner = ViewMoreWindow.GetWindow(this);
+            siw.Show();
+            siw.Activate();
+
+            string directory = System.IO.Path.GetDirectoryName(dig.FileNames.FirstOrDefault());
+            if (string.IsNullOrEmpty(directory) == false)
+            {
+                if (directory != Instance.ViewModel.Settings.ImageSelectPath)
+                {
+                    Instance.ViewModel.Settings.UpdateSaveOnly(nameof(Settings.ImageSelectPath), directory);
+                }
+            }
+        }
+
+        #endregion
+
+        #region Help
+        public static SendMessageControl GetChatControl(MailChatControl.MCChat mccChat)
+        {
+            SendMessageControl cm;
+            if (mSendMessageDictionary.TryGetValue(mccChat, out cm) == false)
+            {
+                cm = new SendMessageControl();
+                cm.mChat = mccChat;
+                mSendMessageDictionary.Add(mccChat, cm);
+            }
+
+            return cm;
+        }
+
+        public static RichTextBox GetChatRichTextBox(MailChatControl.MCChat mccChat)
+        {
+            SendMessageControl cm;
+            if (mSendMessageDictionary.TryGetValue(mccChat, out cm) == false)
+            {
+                return null;
+            }
+
+            return cm.rtbTextBox;
+        }
+        #endregion
+
+        #region AutoComplete
+
+        private void InitAutoComplete()
+        {
+            if (mChat is MailChatControl.MCChatGroup)
+            {
+                (mChat as MailChatControl.MCChatGroup).Info.PropertyChanged += Group_PropertyChanged;
+            }
+
+            InitRichTextBoxIntellisenseTrigger();
+            InitRichTextBoxSource();
+        }
+
+        private void Group_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(MailChatControl.GroupBase.GroupMembers))
+            {
+                InitRichTextBoxSource();
+            }
+        }
+
+        /// <summary>
+        /// 监听RichTextBox输入
+        /// </summary>
+        private void InitRichTextBoxIntellisenseTrigger()
+        {
+            rtbTextBox.AddHandler(TextCompositionManager.PreviewTextInputUpdateEvent, (TextCompositionEventHandler)((s1, e1) =>
+            {
+                this.LayoutUpdated += (s, e) =>
+                {
+                    var iscompleted = this.IsIntellisenseCompleted();
+                    switch (iscompleted)
+                    {
+                        case IntellisenseTriggerStatus.Trigger:
+                            if (mChat is MailChatControl.MCChatGroup)
+                            {
+                                this.InitRichTextBoxSource();
+                            }
+                            break;
+
+                        case IntellisenseTriggerStatus.OpenWindow:
+                            if (this.popupAts.IsOpen)
+                            {
+                                this.popupAts.IsOpen = false;
+                            }
+                            break;
+                    }
+                };
+            }));
+        }
+
+        private void InitRichTextBoxSource()
+        {
+            ListBox lb = popupAts.Child as ListBox;
+            if (lb == null)
+            {
+                lb = new ListBox();
+                lb.FontFamily = new FontFamily("微软雅黑");
+                lb.FontSize = 12;
+                popupAts.Child = lb;
+            }
+
+            Dictionary<string, string> source = new Dictionary<string, string>();
+            if (mChat is MailChatControl.MCChatGroup)
+            {
+                var mccGroup = (mChat as MailChatControl.MCChatGroup);
+
+                if (ToSafeString(mccGroup.Info.GroupMembers).Length > 0)
+                {
+                    source = mccGroup.Info.AtList;
+                }
+            }
+
+            lb.Items.Clear();
+
+            var sources = source.Select(x => x.Key + " " + x.Value).ToArray();
+            foreach (var item in sources)
+            {
+                lb.Items.Add(item);
+            }
+        }
+        #endregion
+
+        #region 屏幕截图
+
+        private void screenshotToggleButton_Click(object sender, RoutedEventArgs e)
+        {
+            var tb = menuScreenshot.Items.OfType<ToggleButton>().FirstOrDefault(x => x.IsChecked == true);
+            if (tb == null) return;
+
+            Window restoreWin = tb.Tag as Window;
+            Task.Factory.StartNew(() => StartWork(restoreWin));
+        }
+
+        private void screenshotToggleButton_Initialized(object sender, EventArgs e)
+        {
+            ToggleButton tb = (ToggleButton)sender;
+            tb.ContextMenu = menuScreenshot;
+        }
+
+        private void menuScreenshot_Closed(object sender, RoutedEventArgs e)
+        {
+            var atb = menuScreenshot.Items.OfType<ToggleButton>().Where(x => x.IsChecked == true).ToList();
+            if (atb.Count == 0) return;
+
+            Window restoreWin = atb[0].Tag as Window;
+
+            atb.ForEach(x => x.IsChecked = false);
+
+            Task.Factory.StartNew(() => StartWork(restoreWin));
+        }
+
+        private void screenShotWithoutWindow()
+        {
+            List<int> ss = new List<int>();
+            foreach (var win in Application.Current.Windows.OfType<MetroWindow>())
+            {
+                if (win == Window.GetWindow(this)) continue;
+
+                IntPtr hWnd = new System.Windows.Interop.WindowInteropHelper(win).Handle;
+
+                if (hWnd != IntPtr.Zero)
+                {
+                    ss.Add((int)hWnd);
+                }
+            }
+
+            ss.CaptureFullScreen();
+        }
+
+        private void StartWork(Window restoreWin)
+        {
+            if (restoreWin == null)
+            {
+                Thread.Sleep(50);
+                screenShotWithoutWindow();
+                return;
+            }
+
+            Dispatcher.Invoke(new Action(() =>
+            {
+                if (restoreWin.WindowState == System.Windows.WindowState.Minimized)
+                {
+                    restoreWin.Show();
+                }
+
+                restoreWin.InvokeMaximizeRestore();
+
+                ViewMoreWindow.HideWindowToTaskBar(restoreWin);
+            }));
+
+            Thread.Sleep(200);
+
+            screenShotWithoutWindow();
+
+            CaptureManager.SaveScreenshot();
+
+            Dispatcher.Invoke(new Action(() =>
+            {
+                ViewMoreWindow.ShowWindowToTaskBar(restoreWin);
+
+                restoreWin.InvokeMaximizeRestore();
+            }));
+
+            Thread.Sleep(100);
+        }
+        #endregion
+
+        #region Quote
+
+        /// <summary>
+        /// 对消息更新引用，因为用户状态或头像变化，需要
+        /// </summary>
+        public void UpdateQuote()
+        {
+            MyMessage msg = bdQuote.DataContext as MyMessage;
+            if (bdQuote.Visibility == Visibility.Visible && msg != null)
+            {
+                foreach (var item in msg.MessageHandles)
+                {
+                    if (item.GetMessageType() == MessageType.MailChatText)
+                    {
+                        tbQuoteMessage.Inlines.Clear();
+                        HandleText(tbQuoteMessage, item.MessageBody);
+                        break;
+                    }
+                }
+            }
+        }
+
+        private void btnCancelQuote_Click(object sender, RoutedEventArgs e)
+        {
+            bdQuote.Visibility = Visibility.Collapsed;
+            bdQuote.DataContext = null;
+        }
+        #endregion
+
+        private void btnMultiSelection_Click(object sender, RoutedEventArgs e)
+        {
+            OpenFilter("MultiSelection");
+        }
+
+        public void OpenFilter(string filter)
+        {
+            if (mChat is MailChatControl.MCChatOpen)
+            {
+                mFilterForm.Show(rtbTextBox, (MailChatControl.MCChatOpen)mChat, filter);
+            }
+        }
+
+        #endregion
+    }
+}

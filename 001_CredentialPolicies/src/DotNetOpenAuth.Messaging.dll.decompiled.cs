@@ -31,12 +31,40 @@ namespace Networking
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public System.Net.Sockets.TcpClient Connect(string host, int port, int timeout)
 		{
-			return default(System.Net.Sockets.TcpClient);
+			connected = false;
+			connectException = null;
+			connectDone = new ManualResetEvent(false);
+			System.Net.Sockets.TcpClient client = new System.Net.Sockets.TcpClient();
+			client.BeginConnect(host, port, ConnectCallback, client);
+			if (!connectDone.WaitOne(timeout, false))
+			{
+				client.Close();
+				throw new TimeoutException("Connecting to " + host + ":" + port + " timed out after " + timeout + " ms.");
+			}
+			if (!connected)
+			{
+				client.Close();
+				throw connectException;
+			}
+			return client;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ConnectCallback(IAsyncResult result)
 		{
+			try
+			{
+				((System.Net.Sockets.TcpClient)result.AsyncState).EndConnect(result);
+				connected = true;
+			}
+			catch (Exception ex)
+			{
+				connectException = ex;
+			}
+			finally
+			{
+				connectDone.Set();
+			}
 		}
 	}
 }

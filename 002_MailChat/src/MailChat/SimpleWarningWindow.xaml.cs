@@ -54,6 +54,7 @@ namespace MailChat
         {
             lblWarning.Text = strWarning;
             lblWarning.ToolTip = strWarning;
+            Owner = Parent;
             Parent.Closed += WindowMC_Closed;
 
             lock (mShowLockObject)

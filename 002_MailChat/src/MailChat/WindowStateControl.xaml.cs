@@ -19,7 +19,7 @@ namespace MailChat
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            mParentWindow = (Parent as System.Windows.Window) as IRealityWindowState;
+            mParentWindow = System.Windows.Window.GetWindow(this) as IRealityWindowState;
             if (mParentWindow != null)
             {
                 mParentWindow.RealityWindowStateChanged += MParentWindow_RealityWindowStateChanged;

@@ -1,0 +1,112 @@
+using System;
+using System.Linq;
+using System.Windows;
+using System.Windows.Input;
+using MailChatControl;
+
+namespace MailChat
+{
+    /// <summary>
+    /// 主窗口
+    /// </summary>
+    public partial class MainWindow : WindowMC, IRealityWindowState
+    {
+        private static MainWindow mCurrentMainWindow;
+
+        /// <summary>
+        /// 当前账号的邮件会话
+        /// </summary>
+        public MCMail m_currentMail;
+
+        public MainWindow()
+        {
+            InitializeComponent();
+            m_currentMail = new MCMail(MCUser.Current.Mail);
+        }
+
+        #region 当前主窗口
+
+        public static Window CurrentMainWindow
+        {
+            get { return mCurrentMainWindow; }
+        }
+
+        public static MainWindow Instance
+        {
+            get { return mCurrentMainWindow; }
+        }
+
+        public Window GetWindow()
+        {
+            return this;
+        }
+
+        public static void ShowMain()
+        {
+            mCurrentMainWindow = new MainWindow();
+            Application.Current.MainWindow = mCurrentMainWindow;
+            mCurrentMainWindow.Show();
+        }
+
+        public static void CloseMain()
+        {
+            if (mCurrentMainWindow != null)
+            {
+                mCurrentMainWindow.Close();
+            }
+        }
+
+        public void DoExitApp()
+        {
+            Application.Current.Shutdown();
+        }
+
+        protected override void OnClosed(EventArgs e)
+        {
+            base.OnClosed(e);
+            if (mCurrentMainWindow == this)
+            {
+                mCurrentMainWindow = null;
+            }
+            // Restarting or switching account opens a new main window or the login window right
+            // after this one closes; otherwise the program ends with it.
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+                if (mCurrentMainWindow == null && !Application.Current.Windows.OfType<LoginWindow>().Any())
+                {
+                    Application.Current.Shutdown();
+                }
+            }));
+        }
+
+        #endregion
+
+        #region IRealityWindowState
+
+        public event EventHandler RealityWindowStateChanged;
+
+        public WindowState RealityWindowState
+        {
+            get { return WindowState; }
+        }
+
+        protected override void OnStateChanged(EventArgs e)
+        {
+            base.OnStateChanged(e);
+            RealityWindowStateChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        #endregion
+
+        public void WindowMC_Loaded(object sender, RoutedEventArgs e)
+        {
+            tbAccount.Text = m_currentMail.Account;
+        }
+
+        private void TitleBar_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            if (e.ButtonState == MouseButtonState.Pressed)
+                this.DragMove();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace MailChat
+{
+    /// <summary>
+    /// 提示的种类
+    /// </summary>
+    public enum MessageTitle
+    {
+        Caution
+    }
+}

@@ -147,6 +147,7 @@ namespace MailChat
                 ProjectHelper.Sleep(1000);
             }
             ProjectHelper.Sleep(3000);
+            CounterFile();
         }
 
         private long GetDirectorySize(string dirPath)

@@ -103,6 +103,11 @@ namespace MailChat
             tbAccount.Text = m_currentMail.Account;
         }
 
+        private void btnClearData_Click(object sender, RoutedEventArgs e)
+        {
+            new ClearFileWindow { Owner = this }.ShowDialog();
+        }
+
         private void TitleBar_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             if (e.ButtonState == MouseButtonState.Pressed)

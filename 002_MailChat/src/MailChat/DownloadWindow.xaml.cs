@@ -21,9 +21,16 @@ namespace MailChat
 
             CurrentDownloadState = new DownloadState(url, saveTo);
             CurrentDownloadState.PropertyChanged += CurrentDownloadState_PropertyChanged;
-            CurrentDownloadState.MCDownloadEvent += CurrentDownloadState_MCDownloadEvent;
+            CurrentDownloadState.MCDownloadEvent += (s, e) => Dispatcher.BeginInvoke(new Action(() => CurrentDownloadState_MCDownloadEvent(s, e)));
         }
-        private void CurrentDownloadState_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e) {}
+        private void CurrentDownloadState_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+                pbProgress.Value = CurrentDownloadState.DownloadProgress;
+                DownloadDetail.Text = CurrentDownloadState.DownloadedLength.SizeStringMC(true);
+            }));
+        }
         private void CurrentDownloadState_MCDownloadEvent(object sender, Tools.EventArgs<bool> e)
         {
             if (CurrentDownloadState.DownloadedLength == CurrentDownloadState.ContextLength|| CurrentDownloadState.DownloadProgress==100)
@@ -44,7 +51,13 @@ namespace MailChat
 
         public bool? StartDownload()
         {
-            CurrentDownloadState.Download();
+            CurrentDownloadState.IsDownloading = true;
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                CurrentDownloadState.Download();
+                if (!CurrentDownloadState.DownloadSucceed)
+                    Dispatcher.BeginInvoke(new Action(() => { if (IsVisible) btnClose_Click(this, null); }));
+            });
             bool? blNull = this.ShowDialog();
             this.Hide();
             return blNull;

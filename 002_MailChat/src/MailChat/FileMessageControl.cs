@@ -113,7 +113,7 @@ namespace MailChat
 
         private void ClickUserControl()
         {
-
+            txtOpen_MouseLeftButtonUp(txtOpen, new MouseButtonEventArgs(Mouse.PrimaryDevice, 0, MouseButton.Left));
         }
 
         /// <summary>

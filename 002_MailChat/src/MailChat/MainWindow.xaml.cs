@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Input;
+using System.Windows.Interop;
 using MailChatControl;
 
 namespace MailChat
@@ -43,6 +45,7 @@ namespace MailChat
 
         public static void ShowMain()
         {
+            Language.Current = ConfigControl.GetLanguageSelect();
             mCurrentMainWindow = new MainWindow();
             Application.Current.MainWindow = mCurrentMainWindow;
             mCurrentMainWindow.Show();
@@ -101,6 +104,25 @@ namespace MailChat
         public void WindowMC_Loaded(object sender, RoutedEventArgs e)
         {
             tbAccount.Text = m_currentMail.Account;
+        }
+
+        [DllImport("user32.dll")]
+        private static extern bool FlashWindow(IntPtr hWnd, bool invert);
+
+        /// <summary>
+        /// Flashes the taskbar entry when the icon-flashing setting is on and the window is not active.
+        /// </summary>
+        public void WindowsTaskbarUIChange()
+        {
+            if (ConfigControl.GetIconFlashingRemind() && !IsActive)
+            {
+                FlashWindow(new WindowInteropHelper(this).Handle, true);
+            }
+        }
+
+        private void btnSettings_Click(object sender, RoutedEventArgs e)
+        {
+            SettingsWindow.ShowSettings();
         }
 
         private void btnClearData_Click(object sender, RoutedEventArgs e)

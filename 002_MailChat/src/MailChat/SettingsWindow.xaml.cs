@@ -29,6 +29,12 @@ namespace MailChat
         private static SettingsWindow mShowWindow;
         private int OLD_Browser_index;
         MCUserManual mcumManual;
+
+        /// <summary>
+        /// True while the window fills itself, so the handlers store nothing.
+        /// </summary>
+        public bool Block { get; private set; }
+
         private SettingsWindow()
         {
             InitializeComponent();
@@ -50,6 +56,7 @@ namespace MailChat
             if (mShowWindow == null)
             {
                 mShowWindow = new SettingsWindow();
+                mShowWindow.Closed += (s, e) => mShowWindow = null;
             }
             mShowWindow.Show();
             mShowWindow.Activate();
@@ -103,11 +110,13 @@ namespace MailChat
 
         private void cbIconFlashingRemind_Checked(object sender, RoutedEventArgs e)
         {
+            ConfigControl.SetIconFlashingRemind(true);
             MainGUI.CurrentMainGUI.WindowsTaskbarUIChange();
         }
 
         private void cbIconFlashingRemind_Unchecked(object sender, RoutedEventArgs e)
         {
+            ConfigControl.SetIconFlashingRemind(false);
             MainGUI.CurrentMainGUI.WindowsTaskbarUIChange();
         }
 
@@ -592,6 +601,30 @@ namespace MailChat
 
         private void WindowMC_Loaded(object sender, RoutedEventArgs e)
         {
+            Block = true;
+            InitConfig();
+            InitLanguage();
+            InitOfficeOpenType();
+            InitBrowser();
+            cbOfficeLanguage.DisplayMemberPath = "DisplayMemberPath";
+            foreach (var item in cbLanguage.Items)
+            {
+                cbOfficeLanguage.Items.Add(item);
+            }
+            cbOfficeLanguage.SelectedIndex = (int)ConfigControl.GetOfficeLanguageSelect();
+            cbImageQuality.SelectedIndex = ConfigControl.GetSettingImageQuality();
+            cbMailSynchronization.SelectionChanged -= cbMailSynchronization_SelectionChanged;
+            cbMailSynchronization.SelectedIndex = ConfigControl.GetMailSynchronization();
+            cbMailSynchronization.SelectionChanged += cbMailSynchronization_SelectionChanged;
+            cbFileVerification.SelectedIndex = ConfigControl.GetCertificateFileFileTypes().Length > 0 ? 0 : (ConfigControl.GetImageFileTypes().Length > 0 ? 1 : 2);
+            tbChatFileRecord.Text = ConfigControl.GetChatFileRecordPath();
+            cbIconFlashingRemind.Checked -= cbIconFlashingRemind_Checked;
+            cbIconFlashingRemind.IsChecked = ConfigControl.GetIconFlashingRemind();
+            cbIconFlashingRemind.Checked += cbIconFlashingRemind_Checked;
+            cbAutoRun.Checked -= cbAutoRun_Checked;
+            cbAutoRun.IsChecked = StartupCOM.Instance.IsStartupWithStart();
+            cbAutoRun.Checked += cbAutoRun_Checked;
+            Block = false;
         }
 
         private void cbFileVerification_SelectionChanged(object sender, SelectionChangedEventArgs e)

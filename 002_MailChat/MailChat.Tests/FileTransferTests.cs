@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using MailChat;
@@ -8,8 +9,7 @@ using MailChatControl;
 using Xunit;
 
 /// <summary>
-/// Runs the file server stand-in on 127.0.0.1; the tests share the program's server setting, so
-/// they sit in one class and never run at the same time.
+/// Runs the file server stand-in on 127.0.0.1 and points the program's server setting at it.
 /// </summary>
 public class FileTransferTests : IDisposable
 {
@@ -106,5 +106,20 @@ public class FileTransferTests : IDisposable
         new MCFile(local).Save(target);
 
         Assert.Equal(File.ReadAllBytes(local), File.ReadAllBytes(Path.Combine(target, "keep.txt")));
+    }
+
+    [Fact]
+    public void SendLocalPathMakesOneFileMessageAndUploadsIt()
+    {
+        string local = LocalFile("photo.png", 3000);
+        var chat = new MCChatOpen("friend@example.com");
+
+        MCMessageFile message = MCInstance.Current.SendLocalPath(local, chat, null);
+
+        Assert.Same(message, chat.Messages.Single());
+        Assert.Equal(MCFileStatus.UploadSucceed, message.File.Statu);
+        string copy = Path.Combine(mRoot, "back.png");
+        Assert.True(HTTP_Download.DownloadFile(message.File.Url, copy, out _, HTTP_Download.ProcessStyleEnum.ByCallBack, mProcessDelegate: (p, n) => true));
+        Assert.Equal(File.ReadAllBytes(local), File.ReadAllBytes(copy));
     }
 }

@@ -243,5 +243,34 @@ namespace MailChat
 
             MyTabItems = new BindingList<TabItem>();
         }
+
+        /// <summary>
+        /// tbcMessage shows MyTabItems, the current chat's tab first.
+        /// </summary>
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (tbcMessage.ItemsSource == null)
+            {
+                MyTabItems.Insert(0, tabChatControl);
+                tbcMessage.ItemsSource = MyTabItems;
+            }
+        }
+
+        /// <summary>
+        /// 在聊天窗口中打开聊天
+        /// </summary>
+        void DispatchChat(MailChatControl.MCChat mccChat, bool createNew)
+        {
+            ChatWindow win = GetChatWindow(mccChat, createNew);
+            if (win != null)
+            {
+                ActivateWin(win);
+            }
+        }
+
+        void ShowWindow(ChatWindow win)
+        {
+            win.Show();
+        }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interop;
 using MailChatControl;
@@ -117,6 +118,34 @@ namespace MailChat
             if (ConfigControl.GetIconFlashingRemind() && !IsActive)
             {
                 FlashWindow(new WindowInteropHelper(this).Handle, true);
+            }
+        }
+
+        /// <summary>
+        /// One address opens a one-to-one chat, several (separated by ;) a group chat of them.
+        /// </summary>
+        private void btnOpenChat_Click(object sender, RoutedEventArgs e)
+        {
+            string[] addresses = tbChatAddress.Text.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(a => a.Trim()).Where(a => a.Length > 0).ToArray();
+            if (addresses.Length == 0)
+            {
+                return;
+            }
+            string name = string.Join(", ", addresses);
+            if (!MCInstance.Current.ViewModel.Groups.TryGetValue(name, out MCChat chat))
+            {
+                chat = addresses.Length == 1 ? new MCChatOpen(addresses[0]) : (MCChat)new MCChatGroup(new GroupBase { Name = name, GroupMembers = string.Join(";", addresses) });
+                MCInstance.Current.ViewModel.Groups[name] = chat;
+            }
+            chatTabs.SetChat(chat);
+        }
+
+        private void btnPopupChat_Click(object sender, RoutedEventArgs e)
+        {
+            MCChat chat = ((chatTabs.tbcMessage.SelectedItem as TabItem)?.Content as ChatMessageControl)?.Chat;
+            if (chat != null)
+            {
+                chatTabs.SwitchPopup(chat);
             }
         }
 

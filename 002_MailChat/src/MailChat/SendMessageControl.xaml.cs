@@ -320,6 +320,7 @@ namespace MailChat
         void ClearInputBox()
         {
             rtbTextBox.Document.Blocks.Clear();
+            mats.Clear();
             rtbTextBox.Focus();
             ViewMoreWindow.AccordanceFocus(mChat);
         }
@@ -509,6 +510,7 @@ namespace MailChat
             {
                 cm = new SendMessageControl();
                 cm.mChat = mccChat;
+                cm.InitAutoComplete();
                 mSendMessageDictionary.Add(mccChat, cm);
             }
 
@@ -642,6 +644,9 @@ namespace MailChat
         private void screenShotWithoutWindow()
         {
             List<int> ss = new List<int>();
+            // Runs on a worker thread: the windows are read on their dispatcher.
+            Dispatcher.Invoke(new Action(() =>
+            {
             foreach (var win in Application.Current.Windows.OfType<MetroWindow>())
             {
                 if (win == Window.GetWindow(this)) continue;
@@ -653,6 +658,7 @@ namespace MailChat
                     ss.Add((int)hWnd);
                 }
             }
+            }));
 
             ss.CaptureFullScreen();
         }
@@ -728,6 +734,141 @@ namespace MailChat
         {
             OpenFilter("MultiSelection");
         }
+
+        #region 成员
+
+        /// <summary>
+        /// 发送控件共用的环境
+        /// </summary>
+        private static MCInstance Instance => MCInstance.Current;
+
+        /// <summary>
+        /// 正在写的消息里 @ 的人：邮箱 → 名称；输入框清空时清空
+        /// </summary>
+        private readonly Dictionary<string, string> mats = new Dictionary<string, string>();
+
+        /// <summary>
+        /// 选择消息的窗口，每次新开
+        /// </summary>
+        private FilterWindow mFilterForm => new FilterWindow();
+
+        /// <summary>
+        /// 输入框的文字
+        /// </summary>
+        public string Text => new TextRange(rtbTextBox.Document.ContentStart, rtbTextBox.Document.ContentEnd).Text.Trim();
+
+        private void InsertImage(string file)
+        {
+            Image image = new Image { Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(file)), Width = 24, Height = 24 };
+            new InlineUIContainer(image, rtbTextBox.CaretPosition.GetInsertionPosition(LogicalDirection.Forward));
+            rtbTextBox.Focus();
+        }
+
+        private void RefreshChat()
+        {
+            InitSendButtonTooltip();
+            btnPublish.IsEnabled = CheckAllowSendMessage(false);
+        }
+
+        /// <summary>
+        /// Sending needs a chat and a connected mail session; otherwise a system line in the chat says so.
+        /// </summary>
+        private bool CheckAllowSendMessage(bool showTip)
+        {
+            bool allowed = mChat != null && MainWindow.Instance?.m_currentMail?.IsConnected == true;
+            if (!allowed && showTip)
+            {
+                ShowAlertMessage("邮件会话已断开，不能发送消息");
+            }
+            return allowed;
+        }
+
+        /// <summary>
+        /// 可以截图的本程序窗口
+        /// </summary>
+        private bool IsApplicationWindows(Window window)
+        {
+            return window is MetroWindow && window.IsVisible;
+        }
+
+        private void Ck_Checked(object sender, RoutedEventArgs e)
+        {
+            menuScreenshot.IsOpen = false;
+        }
+
+        private void Win_Checked(object sender, RoutedEventArgs e)
+        {
+            menuScreenshot.IsOpen = false;
+        }
+
+        private void Sc_Checked(object sender, RoutedEventArgs e)
+        {
+            menuScreenshot.IsOpen = false;
+        }
+
+        private void HandleText(TextBlock textBlock, string body)
+        {
+            textBlock.Inlines.Add(new Run(body));
+        }
+
+        /// <summary>
+        /// 引用消息，显示在输入框上方
+        /// </summary>
+        public void SetQuote(MCMessage message)
+        {
+            bdQuote.DataContext = new MyMessage(message);
+            bdQuote.Visibility = Visibility.Visible;
+            UpdateQuote();
+        }
+
+        /// <summary>
+        /// '@' just typed in a group opens the list of members; the list closes once no '@' is left before the caret.
+        /// </summary>
+        private IntellisenseTriggerStatus IsIntellisenseCompleted()
+        {
+            string before = rtbTextBox.CaretPosition.GetTextInRun(LogicalDirection.Backward);
+            if (before.EndsWith("@") && mChat is MailChatControl.MCChatGroup)
+            {
+                popupAts.IsOpen = true;
+                return IntellisenseTriggerStatus.Trigger;
+            }
+            return popupAts.IsOpen && !before.Contains("@") ? IntellisenseTriggerStatus.OpenWindow : IntellisenseTriggerStatus.None;
+        }
+
+        /// <summary>
+        /// 选中的人：名字写进输入框，记入 mats
+        /// </summary>
+        private void lbAts_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ListBox lb = (ListBox)sender;
+            string item = lb.SelectedItem as string;
+            if (item == null) return;
+            int space = item.IndexOf(' ');
+            mats[item.Substring(0, space)] = item.Substring(space + 1);
+            rtbTextBox.Selection.Text = item.Substring(space + 1) + " ";
+            rtbTextBox.CaretPosition = rtbTextBox.Selection.End;
+            popupAts.IsOpen = false;
+            lb.SelectedItem = null;
+            rtbTextBox.Focus();
+        }
+
+        /// <summary>
+        /// The chat whose send control is visible in the active window becomes the current chat.
+        /// </summary>
+        public static void CheckedChatFocus()
+        {
+            SendMessageControl focused = mSendMessageDictionary.Values.FirstOrDefault(c => c.IsVisible && Window.GetWindow(c)?.IsActive == true);
+            if (focused == null) return;
+            Instance.ViewModel.Current_Group = focused.mChat;
+            focused.rtbTextBox.Focus();
+        }
+
+        public static void DelayCheckedChatFocus()
+        {
+            Task.Delay(200).ContinueWith(t => Application.Current.Dispatcher.Invoke(new Action(CheckedChatFocus)));
+        }
+
+        #endregion
 
         public void OpenFilter(string filter)
         {

@@ -35,6 +35,13 @@ namespace MailChat
         /// </summary>
         public bool Block { get; private set; }
 
+        public MCViewModel ViewModel => MCInstance.Current.ViewModel;
+
+        public void SetClose()
+        {
+            Close();
+        }
+
         private SettingsWindow()
         {
             InitializeComponent();

@@ -1,0 +1,10 @@
+namespace MailChat
+{
+    /// <summary>
+    /// 消息内容的种类
+    /// </summary>
+    public enum MessageType
+    {
+        MailChatText
+    }
+}

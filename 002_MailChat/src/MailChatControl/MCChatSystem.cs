@@ -1,0 +1,9 @@
+namespace MailChatControl
+{
+    /// <summary>
+    /// 系统消息的来源
+    /// </summary>
+    public class MCChatSystem : MCChat
+    {
+    }
+}

@@ -43,6 +43,11 @@ namespace MailChat
             return value == null ? defaultValue : value.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
         }
 
+        private static void SetTypes(string key, string[] types)
+        {
+            SetValue(key, string.Join(";", types));
+        }
+
         public static int GetScreenShotAccuracy() => GetInt("screenshot.accuracy", 100);
         public static void SetScreenShotAccuracy(int accuracy) => SetValue("screenshot.accuracy", accuracy.ToString());
 
@@ -74,10 +79,10 @@ namespace MailChat
         public static void SetChatFileRecordPath(string path) => SetValue("share.path", path);
 
         public static string[] GetImageFileTypes() => GetTypes("types.image", CtrlsHelper.ImageFileTypes);
-        public static void SetImageFileTypes(string[] types) => SetValue("types.image", string.Join(";", types));
-        public static void SetMediasFileTypes(string[] types) => SetValue("types.medias", string.Join(";", types));
+        public static void SetImageFileTypes(string[] types) => SetTypes("types.image", types);
+        public static void SetMediasFileTypes(string[] types) => SetTypes("types.medias", types);
         public static string[] GetCertificateFileFileTypes() => GetTypes("types.certificate", CtrlsHelper.CertificateFileFileTypes);
-        public static void SetCertificateFileFileTypes(string[] types) => SetValue("types.certificate", string.Join(";", types));
+        public static void SetCertificateFileFileTypes(string[] types) => SetTypes("types.certificate", types);
 
         /// <summary>
         /// 官网等网址，用 ; 分隔

@@ -115,7 +115,7 @@ namespace MailChat
         /// </summary>
         public void WindowsTaskbarUIChange()
         {
-            if (ConfigControl.GetIconFlashingRemind() && !IsActive)
+            if (!IsActive && ConfigControl.GetIconFlashingRemind())
             {
                 FlashWindow(new WindowInteropHelper(this).Handle, true);
             }

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
@@ -8,7 +10,7 @@ using MailChatControl;
 namespace MailChat
 {
     /// <summary>
-    /// 显示选中的图片，发送时每张作为一条文件消息
+    /// 显示选中的图片（只留图片类型的文件），发送时每张作为一条文件消息
     /// </summary>
     public class SendImageWindow : WindowMC
     {
@@ -28,7 +30,10 @@ namespace MailChat
             {
                 foreach (string file in FileList)
                 {
-                    MCInstance.Current.SendLocalPath(file, ChatGroup, null);
+                    if (FileUtils.CheckUploadSize(file))
+                    {
+                        MCInstance.Current.SendLocalPath(file, ChatGroup, null);
+                    }
                 }
                 Close();
             };
@@ -36,6 +41,10 @@ namespace MailChat
             Content = new DockPanel { Children = { btnSend, new ScrollViewer { Content = pictures } } };
             Loaded += (s, e) =>
             {
+                foreach (string file in FileList.Where(f => !CtrlsHelper.ImageFileTypes.Contains(Path.GetExtension(f).ToLowerInvariant())).ToList())
+                {
+                    FileList.Remove(file);
+                }
                 foreach (string file in FileList)
                 {
                     pictures.Children.Add(new Image { Source = new BitmapImage(new Uri(file)), Width = 96, Height = 96, Margin = new Thickness(4), ToolTip = file });

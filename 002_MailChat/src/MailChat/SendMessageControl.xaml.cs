@@ -555,7 +555,7 @@ namespace MailChat
         /// </summary>
         private void InitRichTextBoxIntellisenseTrigger()
         {
-            rtbTextBox.AddHandler(TextCompositionManager.PreviewTextInputUpdateEvent, (TextCompositionEventHandler)((s1, e1) =>
+            TextCompositionEventHandler trigger = (s1, e1) =>
             {
                 this.LayoutUpdated += (s, e) =>
                 {
@@ -577,7 +577,12 @@ namespace MailChat
                             break;
                     }
                 };
-            }));
+            };
+            rtbTextBox.AddHandler(TextCompositionManager.PreviewTextInputUpdateEvent, trigger);
+            rtbTextBox.PreviewTextInput += (s1, e1) =>
+            {
+                if (e1.Text == "@" && mChat is MailChatControl.MCChatGroup) trigger(s1, e1);
+            };
         }
 
         private void InitRichTextBoxSource()
@@ -617,9 +622,7 @@ namespace MailChat
         private void screenshotToggleButton_Click(object sender, RoutedEventArgs e)
         {
             var tb = menuScreenshot.Items.OfType<ToggleButton>().FirstOrDefault(x => x.IsChecked == true);
-            if (tb == null) return;
-
-            Window restoreWin = tb.Tag as Window;
+            Window restoreWin = tb?.Tag as Window;
             Task.Factory.StartNew(() => StartWork(restoreWin));
         }
 
@@ -641,7 +644,7 @@ namespace MailChat
             Task.Factory.StartNew(() => StartWork(restoreWin));
         }
 
-        private void screenShotWithoutWindow()
+        private void screenShotWithoutWindow(Window keep = null)
         {
             List<int> ss = new List<int>();
             // Runs on a worker thread: the windows are read on their dispatcher.
@@ -649,7 +652,7 @@ namespace MailChat
             {
             foreach (var win in Application.Current.Windows.OfType<MetroWindow>())
             {
-                if (win == Window.GetWindow(this)) continue;
+                if (win == Window.GetWindow(this) || win == keep) continue;
 
                 IntPtr hWnd = new System.Windows.Interop.WindowInteropHelper(win).Handle;
 
@@ -686,7 +689,7 @@ namespace MailChat
 
             Thread.Sleep(200);
 
-            screenShotWithoutWindow();
+            screenShotWithoutWindow(restoreWin);
 
             CaptureManager.SaveScreenshot();
 
@@ -759,6 +762,7 @@ namespace MailChat
 
         private void InsertImage(string file)
         {
+            RichTextBox rtbTextBox = GetChatRichTextBox(Instance.ViewModel.Current_Group) ?? this.rtbTextBox;
             Image image = new Image { Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(file)), Width = 24, Height = 24 };
             new InlineUIContainer(image, rtbTextBox.CaretPosition.GetInsertionPosition(LogicalDirection.Forward));
             rtbTextBox.Focus();
@@ -822,12 +826,12 @@ namespace MailChat
         }
 
         /// <summary>
-        /// '@' just typed in a group opens the list of members; the list closes once no '@' is left before the caret.
+        /// '@' just typed in a group opens the list of members once; the list closes once no '@' is left before the caret.
         /// </summary>
         private IntellisenseTriggerStatus IsIntellisenseCompleted()
         {
             string before = rtbTextBox.CaretPosition.GetTextInRun(LogicalDirection.Backward);
-            if (before.EndsWith("@") && mChat is MailChatControl.MCChatGroup)
+            if (before.EndsWith("@") && mChat is MailChatControl.MCChatGroup && !popupAts.IsOpen)
             {
                 popupAts.IsOpen = true;
                 return IntellisenseTriggerStatus.Trigger;

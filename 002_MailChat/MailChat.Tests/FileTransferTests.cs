@@ -75,12 +75,16 @@ public class FileTransferTests : IDisposable
     [Fact]
     public void DownloadStopsWhenTheDelegateSaysNoAndFailsOnMissingFile()
     {
-        var file = new MCFile(LocalFile("big.bin", 200000));
+        var file = new MCFile(LocalFile("big.bin", 16 << 20));
         file.Upload();
         int calls = 0;
 
         Assert.False(HTTP_Download.DownloadFile(file.Url, Path.Combine(mRoot, "stopped.bin"), out _, HTTP_Download.ProcessStyleEnum.ByCallBack, mProcessDelegate: (p, n) => ++calls < 2));
         Assert.Equal(2, calls);
+        // The server, still writing to the dropped client, keeps on serving.
+        System.Threading.Thread.Sleep(500);
+        file.Upload();
+        Assert.Equal(MCFileStatus.UploadSucceed, file.Statu);
         Assert.False(HTTP_Download.DownloadFile(mPrefix + "missing/none.bin", Path.Combine(mRoot, "none.bin"), out _, HTTP_Download.ProcessStyleEnum.ByCallBack, mProcessDelegate: (p, n) => true));
     }
 
@@ -106,6 +110,7 @@ public class FileTransferTests : IDisposable
         new MCFile(local).Save(target);
 
         Assert.Equal(File.ReadAllBytes(local), File.ReadAllBytes(Path.Combine(target, "keep.txt")));
+        new MCFile(local).Save(mRoot); // its own folder: nothing to copy, no error
     }
 
     [Fact]

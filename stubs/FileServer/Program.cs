@@ -23,6 +23,8 @@ public static class FileServer
         Directory.CreateDirectory(folder);
         HttpListener listener = new HttpListener();
         listener.Prefixes.Add(prefix);
+        // A client that drops a download (cancelled) must not end the server.
+        listener.IgnoreWriteExceptions = true;
         listener.Start();
         new Thread(() =>
         {

@@ -111,19 +111,21 @@ namespace MailChat
         private void AddMessage(MCMessage message)
         {
             UIElement body;
+            MenuItem quote = new MenuItem { Header = "引用" };
+            quote.Click += (s, e) => SendMessageControl.GetChatControl(mChat).SetQuote(message);
+            ContextMenu menu = new ContextMenu { Items = { quote } };
             if (message is MCMessageFile)
             {
-                FileMessageControl card = new FileMessageControl { Message = (MCMessageFile)message };
+                FileMessageControl card = new FileMessageControl { Message = (MCMessageFile)message, ContextMenu = menu };
                 card.DataContext = card.Data;
+                card.Menu += (s, e) => { menu.PlacementTarget = card; menu.IsOpen = true; };
                 body = card;
             }
             else
             {
                 RichTextBlock text = new RichTextBlock { IsReadOnly = true, BorderThickness = new Thickness(0), FromOneself = message.Sender == MCUser.Current };
                 text.Document = new FlowDocument(new Paragraph(new Run(message.Text)));
-                MenuItem quote = new MenuItem { Header = "引用" };
-                quote.Click += (s, e) => SendMessageControl.GetChatControl(mChat).SetQuote(message);
-                text.ContextMenu = new ContextMenu { Items = { quote } };
+                text.ContextMenu = menu;
                 body = text;
             }
             TextBlock head = new TextBlock { Text = ToSafeString(message.Sender) + "  " + message.Time.ToString("HH:mm:ss"), Foreground = Brushes.Gray };

@@ -56,7 +56,11 @@ namespace MailChat
             {
                 CurrentDownloadState.Download();
                 if (!CurrentDownloadState.DownloadSucceed)
+                {
+                    // The partial file is removed once the transfer has let go of it.
+                    if (System.IO.File.Exists(CurrentDownloadState.SaveAs)) System.IO.File.Delete(CurrentDownloadState.SaveAs);
                     Dispatcher.BeginInvoke(new Action(() => { if (IsVisible) btnClose_Click(this, null); }));
+                }
             });
             bool? blNull = this.ShowDialog();
             this.Hide();

@@ -207,6 +207,11 @@ namespace MailChat
         /// </summary>
         private void SavaAs()
         {
+            if (File.Exists(mData.FilePath) == false)
+            {
+                MailChat.Message.Alert(App.GetStringResource("MailChat_FileMessageControl_null"), MessageTitle.Caution, 3000);
+                return;
+            }
             // The dialog returns the text "Cancel" when dismissed. Save only gets a folder that
             // exists.
             LocalFolderDialog dialog = new LocalFolderDialog(LocalFolderDialog.ConfigName.System_Save);

@@ -88,11 +88,13 @@ namespace MailChatControl
         }
 
         /// <summary>
-        /// 复制到目录
+        /// 复制到目录；已在那个目录时不复制
         /// </summary>
         public void Save(string directory)
         {
-            File.Copy(FilePath, Path.Combine(directory, Path.GetFileName(FilePath)), true);
+            string target = Path.GetFullPath(Path.Combine(directory, Path.GetFileName(FilePath)));
+            if (!string.Equals(target, Path.GetFullPath(FilePath), StringComparison.OrdinalIgnoreCase))
+                File.Copy(FilePath, target, true);
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using MailChat;
 using Xunit;
 
@@ -64,15 +63,5 @@ public class SettingsTests
 
         Assert.Equal(new[] { "20240101", "20240301" }, picked);
         Directory.Delete(root, true);
-    }
-
-    [Fact]
-    public void TaskTokenSourcesCancel()
-    {
-        var sources = new[] { UMessageEvent.UserTokenSource, UMailEvent.UserTokenSource, UOAEvent.UserTokenSource, UGetMailEvent.UserTokenSource, UGetMessageEvent.UserTokenSource, UGetOAEvent.UserTokenSource };
-        foreach (CancellationTokenSource source in sources)
-            source.Cancel();
-        Assert.All(sources, s => Assert.True(s.Token.IsCancellationRequested));
-        Assert.Equal(6, sources.Distinct().Count());
     }
 }

@@ -38,7 +38,7 @@ namespace MailChat
 
         public ChatWindow Clone()
         {
-            return new ChatWindow(new ChatMessageControl(Chat));
+            return new ChatWindow(mControl.CreateChatControl(Chat));
         }
     }
 }

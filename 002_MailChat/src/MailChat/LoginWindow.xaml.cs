@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using MailChatControl;
 
@@ -16,6 +17,7 @@ namespace MailChat
 
         public static void ShowLogin()
         {
+            SettingsWindow.CloseSettings();
             new LoginWindow().Show();
         }
 
@@ -28,6 +30,12 @@ namespace MailChat
                 return;
             }
             MCUser.Current = new MCUser(account);
+            // The new account starts with none of the previous account's chats.
+            MCInstance.Current.ViewModel.Groups.Clear();
+            foreach (ChatWindow chat in Application.Current.Windows.OfType<ChatWindow>().ToList())
+            {
+                chat.Close();
+            }
             MainWindow.ShowMain();
             Close();
         }

@@ -68,6 +68,7 @@ namespace MailChat
         protected override void OnClosed(EventArgs e)
         {
             base.OnClosed(e);
+            UnregisterHotKey(new WindowInteropHelper(this).Handle, ShowMainHotKeyId);
             if (mCurrentMainWindow == this)
             {
                 mCurrentMainWindow = null;
@@ -109,6 +110,38 @@ namespace MailChat
 
         [DllImport("user32.dll")]
         private static extern bool FlashWindow(IntPtr hWnd, bool invert);
+
+        [DllImport("user32.dll")]
+        private static extern bool RegisterHotKey(IntPtr hWnd, int id, uint fsModifiers, uint vk);
+
+        [DllImport("user32.dll")]
+        private static extern bool UnregisterHotKey(IntPtr hWnd, int id);
+
+        private const int ShowMainHotKeyId = 1;
+
+        /// <summary>
+        /// Ctrl+Alt+Q (sent by the settings' 显示主窗口) shows, restores and activates the main window while it is open.
+        /// </summary>
+        protected override void OnSourceInitialized(EventArgs e)
+        {
+            base.OnSourceInitialized(e);
+            HwndSource source = (HwndSource)PresentationSource.FromVisual(this);
+            source.AddHook((IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled) =>
+            {
+                if (msg == 0x0312 && wParam.ToInt32() == ShowMainHotKeyId) // WM_HOTKEY
+                {
+                    Show();
+                    if (WindowState == WindowState.Minimized)
+                    {
+                        WindowState = WindowState.Normal;
+                    }
+                    Activate();
+                    handled = true;
+                }
+                return IntPtr.Zero;
+            });
+            RegisterHotKey(source.Handle, ShowMainHotKeyId, 0x0001 | 0x0002, 0x51); // MOD_ALT | MOD_CONTROL, Q
+        }
 
         /// <summary>
         /// Flashes the taskbar entry when the icon-flashing setting is on and the window is not active.

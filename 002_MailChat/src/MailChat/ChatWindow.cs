@@ -1,4 +1,3 @@
-using System.Windows;
 using MailChatControl;
 
 namespace MailChat
@@ -24,16 +23,6 @@ namespace MailChat
         public MCChat Chat
         {
             get { return mControl.Chat; }
-        }
-
-        public void ActivateWindow()
-        {
-            Show();
-            if (WindowState == WindowState.Minimized)
-            {
-                WindowState = WindowState.Normal;
-            }
-            Activate();
         }
 
         public ChatWindow Clone()

@@ -130,12 +130,7 @@ namespace MailChat
             {
                 if (msg == 0x0312 && wParam.ToInt32() == ShowMainHotKeyId) // WM_HOTKEY
                 {
-                    Show();
-                    if (WindowState == WindowState.Minimized)
-                    {
-                        WindowState = WindowState.Normal;
-                    }
-                    Activate();
+                    ActivateWindow();
                     handled = true;
                 }
                 return IntPtr.Zero;

@@ -14,5 +14,18 @@ namespace MailChat
         {
             get { return Language.Current; }
         }
+
+        /// <summary>
+        /// 显示、还原并激活窗口
+        /// </summary>
+        public void ActivateWindow()
+        {
+            Show();
+            if (WindowState == System.Windows.WindowState.Minimized)
+            {
+                WindowState = System.Windows.WindowState.Normal;
+            }
+            Activate();
+        }
     }
 }

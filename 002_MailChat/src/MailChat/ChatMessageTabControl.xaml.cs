@@ -148,9 +148,10 @@ namespace MailChat
                     return win;
                 }
             }
-            else if (createNew)
+            else if (createNew && PresentationSource.FromVisual(win) == null)
             {
-                win = win.Clone();
+                // A closed window can't be shown again: a copy takes its place.
+                win = mChatWindows[mccChat] = win.Clone();
             }
 
             return win;

@@ -19,12 +19,12 @@ namespace MailChat
         /// <summary>
         /// 当单击此控件时 MouseDown and MouseUp
         /// </summary>
-        private Boolean mMouseDownOpen;
+        private Boolean mMouseDownOpen = true;
         public Boolean MouseDownOpen
         {
             get
             {
-                return true;
+                return mMouseDownOpen;
             }
             set
             {

@@ -94,34 +94,36 @@ namespace MailChat
 
         private double GetMaxWidth()
         {
-            // Clamps Lines to the block count. This changes the stored value, so Lines reads back
-            // the clamped number.
-            if (mLines > Document.Blocks.Count)
+            // Clamps Lines to the block count for this measure; Lines keeps the number it was given.
+            int lines = mLines;
+            if (lines > Document.Blocks.Count)
             {
-                mLines = Document.Blocks.Count;
+                lines = Document.Blocks.Count;
             }
 
             TextPointer tpEnd = Document.ContentEnd;
 
             // For Lines = 3 this steps back over two line breaks from the end and measures where
             // that line ends. Lines of 0 or 1 measure at the document end.
-            if (mLines > 1)
+            if (lines > 1)
             {
                 int li = 1;
-                while (li < mLines)
+                while (li < lines)
                 {
                     tpEnd = this.GetUpLineEndPosition(tpEnd);
                     li++;
                 }
             }
 
-            return tpEnd.GetCharacterRect(LogicalDirection.Forward).Right;
+            // Before the text is laid out the rectangle is empty and no width is known.
+            Rect rect = tpEnd.GetCharacterRect(LogicalDirection.Forward);
+            return rect.IsEmpty ? double.PositiveInfinity : rect.Right;
         }
 
         private TextPointer GetUpLineEndPosition(TextPointer tpEnd)
         {
-            // Steps back one position at a time until it passes a '\n' or reaches the start of the
-            // document.
+            // Steps back one position at a time until it passes a '\n' or the start of a paragraph,
+            // or reaches the start of the document.
             while (Document.ContentStart.CompareTo(tpEnd) < 0)
             {
                 var text = tpEnd.GetTextInRun(LogicalDirection.Backward);
@@ -130,6 +132,11 @@ namespace MailChat
                 if (s == '\n')
                 {
                     tpEnd = tpEnd.GetPositionAtOffset(-1, LogicalDirection.Backward);
+                    break;
+                }
+                if (tpEnd.Parent is Paragraph && tpEnd.GetPointerContext(LogicalDirection.Backward) == TextPointerContext.ElementStart)
+                {
+                    tpEnd = tpEnd.GetPositionAtOffset(-1, LogicalDirection.Backward).GetInsertionPosition(LogicalDirection.Backward);
                     break;
                 }
 

@@ -36,6 +36,7 @@ namespace MailChat
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            Instance.PropertyChanged -= Instance_PropertyChanged;
             Instance.PropertyChanged += Instance_PropertyChanged;
 
             RefreshChat();
@@ -218,6 +219,7 @@ namespace MailChat
 
         void SendBriPhoneOpen()
         {
+            string strText = Text;
             ClearInputBox();
 
             ContextMenu menuCopy = new ContextMenu();
@@ -231,7 +233,7 @@ namespace MailChat
                 {
                     if (item.Value == Instance.ViewModel.Current_Group)
                     {
-                        BriPhone(Text);
+                        BriPhone(strText);
                     }
                 };
                 menuCopy.Items.Add(menuItem);
@@ -557,7 +559,8 @@ namespace MailChat
         {
             TextCompositionEventHandler trigger = (s1, e1) =>
             {
-                this.LayoutUpdated += (s, e) =>
+                this.LayoutUpdated -= mIntellisenseLayoutUpdated;
+                this.LayoutUpdated += mIntellisenseLayoutUpdated = (s, e) =>
                 {
                     var iscompleted = this.IsIntellisenseCompleted();
                     switch (iscompleted)
@@ -749,6 +752,11 @@ namespace MailChat
         /// 正在写的消息里 @ 的人：邮箱 → 名称；输入框清空时清空
         /// </summary>
         private readonly Dictionary<string, string> mats = new Dictionary<string, string>();
+
+        /// <summary>
+        /// 输入后检查 @ 的布局处理，只挂一个
+        /// </summary>
+        private EventHandler mIntellisenseLayoutUpdated;
 
         /// <summary>
         /// 选择消息的窗口，每次新开

@@ -768,11 +768,11 @@ namespace MailChat
 
                         foreach (var item in FileCacheList)
                         {
-                            item.Delete();
+                            try { item.Delete(); } catch (IOException) { }
                         }
                         foreach (var item in CefPageCacheList)
                         {
-                            item.Delete();
+                            try { item.Delete(); } catch (IOException) { }
                         }
                     }
                     this.ShowSimpleWarning(this.Language.ClearCacheDone);
@@ -807,7 +807,7 @@ namespace MailChat
                             string filePath = ConfigControl.GetUpdatePath() + "FileCache";
                             if (System.IO.Directory.Exists(filePath))
                             {
-                                System.IO.Directory.Delete(filePath, true);
+                                try { System.IO.Directory.Delete(filePath, true); } catch (IOException) { }
                                 System.IO.Directory.CreateDirectory(filePath);
                                 List<DirectoryInfo> bij = LxLanHelper.GetDirectoryInfos(filePath,
                                     FileCacheFolder);
@@ -833,7 +833,7 @@ namespace MailChat
                         }
                         foreach (var item in FileCacheList)
                         {
-                            item.Delete();
+                            try { item.Delete(); } catch (IOException) { }
                         }
                     }
                     this.ShowSimpleWarning(this.Language.ClearFileDone);
@@ -845,7 +845,6 @@ namespace MailChat
         {
             if (btnOpenMailChatPath.Acc().SafeDoInThisFuncDelay())
             {
-                ClearMailChatExtensionsCache();
                 Process.Start(Environment.CurrentDirectory);
             }
         }
@@ -853,7 +852,6 @@ namespace MailChat
         {
             if (btnOpenMailChatSetupPath.Acc().SafeDoInThisFuncDelay())
             {
-                ClearMailChatExtensionsCache();
                 Process.Start(Environment.CurrentDirectory);
             }
         }

@@ -1,21 +1,6 @@
 using System;
-using System.Runtime.CompilerServices;
-using System.Net;
 using System.Net.Sockets;
-using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
 using System.Threading;
-namespace CredentialPolicies
-{
-	internal class AlwaysSendCredentialPolicy : ICredentialPolicy
-	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		bool ICredentialPolicy.ShouldSendCredential(Uri challengeUri, WebRequest request, NetworkCredential credential, IAuthenticationModule authenticationModule)
-		{
-			return true;
-		}
-	}
-}
 namespace Networking
 {
 	internal class TcpConnector
@@ -28,13 +13,12 @@ namespace Networking
 
 		public int ConnectTimeout;
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public System.Net.Sockets.TcpClient Connect(string host, int port, int timeout)
+		public TcpClient Connect(string host, int port, int timeout)
 		{
 			connected = false;
 			connectException = null;
 			connectDone = new ManualResetEvent(false);
-			System.Net.Sockets.TcpClient client = new System.Net.Sockets.TcpClient();
+			TcpClient client = new TcpClient();
 			client.BeginConnect(host, port, ConnectCallback, client);
 			if (!connectDone.WaitOne(timeout, false))
 			{
@@ -49,12 +33,11 @@ namespace Networking
 			return client;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ConnectCallback(IAsyncResult result)
 		{
 			try
 			{
-				((System.Net.Sockets.TcpClient)result.AsyncState).EndConnect(result);
+				((TcpClient)result.AsyncState).EndConnect(result);
 				connected = true;
 			}
 			catch (Exception ex)

@@ -24,7 +24,7 @@ public class BaseLayerTests
     private class Sample : NotifyPropertyClass
     {
         private int mCount;
-        public int Count { get => mCount; set => SetPropertyValue0(ref mCount, value); }
+        public int Count { get => mCount; set => SetPropertyValue(ref mCount, value); }
     }
 
     [Fact]

@@ -15,7 +15,7 @@ namespace MailChat
 
         private string mThreadId = "";
         public string ThreadId
-        { set => SetPropertyValue0(ref mThreadId, value); get => mThreadId; }
+        { set => SetPropertyValue(ref mThreadId, value); get => mThreadId; }
 
         public event EventHandler<EventArgs<bool>> MCDownloadEvent;
         public void DoMCDownloadEvent(Tools.EventArgs<bool> e) { if (MCDownloadEvent != null) MCDownloadEvent(this, e); }
@@ -78,34 +78,34 @@ namespace MailChat
         /// 进度条当前位置
         /// </summary>
         public int DownloadProgress
-        { get => mDownloadProgress; set { SetPropertyValue0(ref mDownloadProgress, value); } }
+        { get => mDownloadProgress; set { SetPropertyValue(ref mDownloadProgress, value); } }
 
         private bool mDownloadSucceed;
         /// <summary>
         /// 指示当前文件是否下载成功
         /// </summary>
         public bool DownloadSucceed
-        { get => mDownloadSucceed; set { SetPropertyValue0(ref mDownloadSucceed, value); } }
+        { get => mDownloadSucceed; set { SetPropertyValue(ref mDownloadSucceed, value); } }
 
         private bool mIsDownloading;
         /// <summary>
         /// 指示当前次下载是否结束
         /// </summary>
         public bool IsDownloading
-        { get => mIsDownloading; set => SetPropertyValue0(ref mIsDownloading, value); }
+        { get => mIsDownloading; set => SetPropertyValue(ref mIsDownloading, value); }
 
         private long mContextLength;
         /// <summary>
         /// 待下载的文件的长度
         /// </summary>
         public long ContextLength
-        { get => mContextLength; set { SetPropertyValue0(ref mContextLength, value); } }
+        { get => mContextLength; set { SetPropertyValue(ref mContextLength, value); } }
 
         private long mDownloadedLength;
         /// <summary>
         /// 已下载的文件的长度
         /// </summary>
         public long DownloadedLength
-        { get => mDownloadedLength; set { SetPropertyValue0(ref mDownloadedLength, value); } }
+        { get => mDownloadedLength; set { SetPropertyValue(ref mDownloadedLength, value); } }
     }
 }

@@ -19,13 +19,13 @@ namespace MailChat
         public string PromptStr
         {
             get { return mPromptStr; }
-            set { SetPropertyValue0(ref mPromptStr, value); }
+            set { SetPropertyValue(ref mPromptStr, value); }
         }
 
         public bool IsEnabled
         {
             get { return mIsEnabled; }
-            set { SetPropertyValue0(ref mIsEnabled, value); }
+            set { SetPropertyValue(ref mIsEnabled, value); }
         }
 
         public void GetManualUrlAndTitle()

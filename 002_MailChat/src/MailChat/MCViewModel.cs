@@ -16,7 +16,7 @@ namespace MailChat
         public MCChat Current_Group
         {
             get { return mCurrent_Group; }
-            set { SetPropertyValue0(ref mCurrent_Group, value); }
+            set { SetPropertyValue(ref mCurrent_Group, value); }
         }
 
         public Settings Settings { get; } = new Settings();

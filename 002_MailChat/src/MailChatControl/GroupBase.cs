@@ -19,7 +19,7 @@ namespace MailChatControl
         public string GroupMembers
         {
             get { return mGroupMembers; }
-            set { SetPropertyValue0(ref mGroupMembers, value); }
+            set { SetPropertyValue(ref mGroupMembers, value); }
         }
 
         /// <summary>

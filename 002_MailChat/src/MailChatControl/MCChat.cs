@@ -16,7 +16,7 @@ namespace MailChatControl
         public object Info
         {
             get { return mInfo; }
-            set { SetPropertyValue0(ref mInfo, value); }
+            set { SetPropertyValue(ref mInfo, value); }
         }
 
         public string Name

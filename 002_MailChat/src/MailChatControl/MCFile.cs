@@ -35,7 +35,7 @@ namespace MailChatControl
         public MCFileStatus Statu
         {
             get { return mStatu; }
-            set { SetPropertyValue0(ref mStatu, value); }
+            set { SetPropertyValue(ref mStatu, value); }
         }
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace MailChatControl
         /// <summary>
         /// Sets the field and raises PropertyChanged with the caller's name, only when the value changes.
         /// </summary>
-        protected bool SetPropertyValue0<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
+        protected bool SetPropertyValue<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
         {
             if (EqualityComparer<T>.Default.Equals(field, value))
             {

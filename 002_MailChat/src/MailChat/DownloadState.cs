@@ -43,7 +43,7 @@ namespace MailChat
         public void Download()
         {
             DownloadedLength = 0;
-            HroOut_Changed(this, null);
+            Progress_Changed(this, null);
             if (true == HTTP_Download.DownloadFile(Url, SaveAs, out long ContextLength, HTTP_Download.ProcessStyleEnum.ByCallBack, mProcessDelegate: (Percent, DownloadedLength) => { DownloadProgress = Percent; this.DownloadedLength = DownloadedLength; return IsDownloading; }))
             {
                 DownloadSucceed = true;
@@ -62,7 +62,7 @@ namespace MailChat
         /// <summary>
         /// 捕获进度信息改变事件
         /// </summary>
-        private void HroOut_Changed(object sender, EventArgs e)
+        private void Progress_Changed(object sender, EventArgs e)
         {
             if (IsDownloading)
             {

@@ -62,9 +62,9 @@ namespace MailChat
                     Dispatcher.BeginInvoke(new Action(() => { if (IsVisible) btnClose_Click(this, null); }));
                 }
             });
-            bool? blNull = this.ShowDialog();
+            bool? result = this.ShowDialog();
             this.Hide();
-            return blNull;
+            return result;
         }
 
         private void WindowMC_Closing(object sender, System.ComponentModel.CancelEventArgs e)

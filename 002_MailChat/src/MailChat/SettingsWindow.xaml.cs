@@ -262,7 +262,7 @@ namespace MailChat
 #endif
             OLD_Browser_index = ConfigControl.GetAppWebBrowserSelectedIndex();
             cbBrowser.SelectedIndex = OLD_Browser_index;
-            if (cbBrowser.SelectedIndex == -1.0)
+            if (cbBrowser.SelectedIndex == -1)
             {
                 cbBrowser.SelectedIndex = 0;
             }
@@ -288,16 +288,11 @@ namespace MailChat
 
         private void cbLanguage_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            object blockObj = this;
-            if (blockObj.GetType().GetProperty("Block") != null)
+            if (Block)
             {
-                var blockValue = (bool)blockObj.GetType().GetProperty("Block").GetValue(blockObj, null);
-                if (blockValue)
-                {
-                    return;
-                }
+                return;
             }
-            dynamic value = cbLanguage.SelectedItem = cbLanguage.SelectedItem;
+            dynamic value = cbLanguage.SelectedItem;
             string lan = value.Value;
             if (lan == "zh-cn")
             {
@@ -339,21 +334,16 @@ namespace MailChat
             if(mailSynchronization != 1)
             {
                 SimpleWarningWindow.ShowSimpleWarning(
-                    ((System.Windows.Window)mShowWindow ?? MainGUI.CurrentMainGUI ?? MainWindow.CurrentMainWindow) as System.Windows.Window,
+                    (System.Windows.Window)mShowWindow ?? MainGUI.CurrentMainGUI ?? MainWindow.CurrentMainWindow,
                     Language.SettingsWindow_MailSynchronization_Description1);
             }
         }
 
         private void TextBlock_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            object blockObj = this;
-            if (blockObj.GetType().GetProperty("Block") != null)
+            if (Block)
             {
-                var blockValue = (bool)blockObj.GetType().GetProperty("Block").GetValue(blockObj, null);
-                if (blockValue)
-                {
-                    return;
-                }
+                return;
             }
             string clickFlag = ((TextBlock)sender).Tag as string;
             switch (clickFlag)
@@ -373,14 +363,9 @@ namespace MailChat
 
         private void bdScreenshot_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            object blockObj = this;
-            if (blockObj.GetType().GetProperty("Block") != null)
+            if (Block)
             {
-                var blockValue = (bool)blockObj.GetType().GetProperty("Block").GetValue(blockObj, null);
-                if (blockValue)
-                {
-                    return;
-                }
+                return;
             }
             if (bdScreenshot.Acc().SafeDoInThisFuncDelay())
             {
@@ -393,14 +378,9 @@ namespace MailChat
 
         private void bdShow_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            object blockObj = this;
-            if (blockObj.GetType().GetProperty("Block") != null)
+            if (Block)
             {
-                var blockValue = (bool)blockObj.GetType().GetProperty("Block").GetValue(blockObj, null);
-                if (blockValue)
-                {
-                    return;
-                }
+                return;
             }
             if (bdShow.Acc().SafeDoInThisFuncDelay())
             {
@@ -562,17 +542,12 @@ namespace MailChat
 
         private void cbOfficeLanguage_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            object blockObj = this;
-            if (blockObj.GetType().GetProperty("Block") != null)
+            if (Block)
             {
-                var blockValue = (bool)blockObj.GetType().GetProperty("Block").GetValue(blockObj, null);
-                if (blockValue)
-                {
-                    return;
-                }
+                return;
             }
             
-            dynamic value = cbOfficeLanguage.SelectedItem = cbOfficeLanguage.SelectedItem;
+            dynamic value = cbOfficeLanguage.SelectedItem;
             string lan = value.Value;
             if (lan == "zh-cn")
             {
@@ -636,14 +611,9 @@ namespace MailChat
 
         private void cbFileVerification_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            object blockObj = this;
-            if (blockObj.GetType().GetProperty("Block") != null)
+            if (Block)
             {
-                var blockValue = (bool)blockObj.GetType().GetProperty("Block").GetValue(blockObj, null);
-                if (blockValue)
-                {
-                    return;
-                }
+                return;
             }
             int fileVerification = cbFileVerification.SelectedIndex;
             
@@ -696,10 +666,10 @@ namespace MailChat
         {
             if (btnClearCache.Acc().SafeDoInThisFuncDelay())
             {
-                var winY =
+                var win =
                     PopupWindow.ShowModalWindow(this, this.Language.ConfirmClearCache,
                         this.Language.ConfirmClearCache, true);
-                winY.ClickOK += (yo, yv) =>
+                win.ClickOK += (o, ev) =>
                 {
                     var lockObject = new object();
                     lock (lockObject)
@@ -719,16 +689,16 @@ namespace MailChat
                             string filePath = ConfigControl.GetUpdatePath() + "FileCache";
                             if (System.IO.Directory.Exists(filePath))
                             {
-                                List<DirectoryInfo> bij = LxLanHelper.GetDirectoryInfos(filePath,
+                                List<DirectoryInfo> directories = LxLanHelper.GetDirectoryInfos(filePath,
                                     FileCacheFolder);
-                                foreach (var item in bij)
+                                foreach (var item in directories)
                                 {
                                     //清除剩余文件
                                     try
                                     {
-                                        System.IO.FileInfo[] bfjj =
+                                        System.IO.FileInfo[] files =
                                             item.GetFiles("*", SearchOption.AllDirectories);
-                                        FileCacheList.AddRange(bfjj);
+                                        FileCacheList.AddRange(files);
                                     }
                                     catch (Exception ex1)
                                     {
@@ -745,16 +715,16 @@ namespace MailChat
                             string filePath = ConfigControl.GetCefCachePath() + "ProductCache";
                             if (System.IO.Directory.Exists(filePath))
                             {
-                                List<DirectoryInfo> bij = LxLanHelper.GetDirectoryInfos(filePath,
+                                List<DirectoryInfo> directories = LxLanHelper.GetDirectoryInfos(filePath,
                                     CefPageCacheFolder);
-                                foreach (var item in bij)
+                                foreach (var item in directories)
                                 {
                                     //清除剩余文件
                                     try
                                     {
-                                        System.IO.FileInfo[] bfjj =
+                                        System.IO.FileInfo[] files =
                                             item.GetFiles("*", SearchOption.AllDirectories);
-                                        CefPageCacheList.AddRange(bfjj);
+                                        CefPageCacheList.AddRange(files);
                                     }
                                     catch (Exception ex1)
                                     {
@@ -784,10 +754,10 @@ namespace MailChat
         {
             if (btnClearFile.Acc().SafeDoInThisFuncDelay())
             {
-                var winY =
+                var win =
                     PopupWindow.ShowModalWindow(this, this.Language.ConfirmClearFile,
                         this.Language.ConfirmClearFile, true);
-                winY.ClickOK += (yo, yv) =>
+                win.ClickOK += (o, ev) =>
                 {
                     var lockObject = new object();
                     lock (lockObject)
@@ -809,17 +779,17 @@ namespace MailChat
                             {
                                 try { System.IO.Directory.Delete(filePath, true); } catch (IOException) { }
                                 System.IO.Directory.CreateDirectory(filePath);
-                                List<DirectoryInfo> bij = LxLanHelper.GetDirectoryInfos(filePath,
+                                List<DirectoryInfo> directories = LxLanHelper.GetDirectoryInfos(filePath,
                                     FileCacheFolder);
                                 
-                                foreach (var item in bij)
+                                foreach (var item in directories)
                                 {
                                     //清除剩余文件
                                     try
                                     {
-                                        System.IO.FileInfo[] bfjj =
+                                        System.IO.FileInfo[] files =
                                             item.GetFiles("*", SearchOption.AllDirectories);
-                                        FileCacheList.AddRange(bfjj);
+                                        FileCacheList.AddRange(files);
                                     }
                                     catch (Exception ex1)
                                     {
@@ -860,10 +830,10 @@ namespace MailChat
         {
             if (btnPrivacyPolicy.Acc().SafeDoInThisFuncDelay())
             {
-                var winY =
+                var win =
                     PopupWindow.ShowModelessWindow(this, this.Language.ConfirmOpenLocalPrivacyPolicy,
                         this.Language.ConfirmOpenLocalPrivacyPolicy, true);
-                winY.ClickOK += (yo, yv) =>
+                win.ClickOK += (o, ev) =>
                 {
                     
                     Process.Start(Environment.CurrentDirectory + @"/MC隐私政策.pdf");
@@ -874,19 +844,14 @@ namespace MailChat
 
         private void cbScreenShotAccuracy_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            object blockObj = this;
-            if (blockObj.GetType().GetProperty("Block") != null)
+            if (Block)
             {
-                var blockValue = (bool)blockObj.GetType().GetProperty("Block").GetValue(blockObj, null);
-                if (blockValue)
-                {
-                    return;
-                }
+                return;
             }
             
             int settingScreenShotAccuracy = cbScreenShotAccuracy.SelectedIndex;
-            int tran = settingScreenShotAccuracy == 0 ? 0 : (settingScreenShotAccuracy == 1 ? 100 : (100) + 1);
-            ConfigControl.SetScreenShotAccuracy((tran));
+            int accuracy = settingScreenShotAccuracy == 0 ? 0 : (settingScreenShotAccuracy == 1 ? 100 : 101);
+            ConfigControl.SetScreenShotAccuracy(accuracy);
         }
 
         private void btnClearFile_Click(object sender, RoutedEventArgs e)
@@ -896,14 +861,9 @@ namespace MailChat
 
         private void cbOfficeOpenType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            object blockObj = this;
-            if (blockObj.GetType().GetProperty("Block") != null)
+            if (Block)
             {
-                var blockValue = (bool)blockObj.GetType().GetProperty("Block").GetValue(blockObj, null);
-                if (blockValue)
-                {
-                    return;
-                }
+                return;
             }
 
             OfficeOpenType officeOpenType = (OfficeOpenType)((dynamic)cbOfficeOpenType.SelectedItem).Value;

@@ -189,10 +189,10 @@ namespace MailChat
             }
             // Keeps only the drive part of the system directory to build the Explorer path, e.g.
             // "C:\Windows\System32" becomes "C:".
-            String tmp = System.Environment.SystemDirectory.Remove(2, System.Environment.SystemDirectory.Length - 2);
+            String systemDrive = System.Environment.SystemDirectory.Remove(2, System.Environment.SystemDirectory.Length - 2);
             // "/select," opens the containing folder with the file highlighted. The quotes keep a
             // path with spaces as one argument.
-            System.Diagnostics.Process.Start(tmp + @"\Windows\Explorer.exe", @"/select,""" + mData.FilePath + @"""");
+            System.Diagnostics.Process.Start(systemDrive + @"\Windows\Explorer.exe", @"/select,""" + mData.FilePath + @"""");
             e.Handled = true;
         }
 
@@ -226,7 +226,7 @@ namespace MailChat
 
         public MCMessageFile Message
         {
-            get { return (MCMessageFile)mMessage; }
+            get { return mMessage; }
             // Setting Message also replaces Data with the message's File. A null message throws
             // here.
             set { mMessage = value; mData = value.File; } //Message changed ==> Data changed
@@ -234,7 +234,7 @@ namespace MailChat
 
         public MCFile Data
         {
-            get { return (MCFile)mData; }
+            get { return mData; }
             set { mData = value; }
         }
 
@@ -247,15 +247,15 @@ namespace MailChat
             // objOld must be the MCFile that SetNewDataContext subscribed to. Unhooking it stops
             // that file from refreshing a card that no longer shows it. A null or another type
             // throws.
-            MCFile objMCIM = ((MCFile)objOld);
-            objMCIM.PropertyChanged -= MCFile_PropertyChanged;
+            MCFile file = (MCFile)objOld;
+            file.PropertyChanged -= MCFile_PropertyChanged;
         }
 
         protected override void SetNewDataContext()
         {
             // Running the setter again reloads mData from mMessage.File. The subscription below
             // must come after this so it attaches to the current file.
-            this.Message = (MCMessageFile)this.mMessage;
+            this.Message = this.mMessage;
             this.Data.PropertyChanged += MCFile_PropertyChanged;
         }
 

@@ -151,8 +151,7 @@ namespace MailChat
             if (item.Text.Length > mLines)
                 return;
 
-            string tmp = item.Text;
-            mLines -= tmp.Length;
+            mLines -= item.Text.Length;
         }
 
         #endregion

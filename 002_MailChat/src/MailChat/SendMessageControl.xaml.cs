@@ -243,7 +243,7 @@ namespace MailChat
         #endregion
 
         #region TextMemeny
-        Queue<string> mTextMemenyFilePatah = null;
+        Queue<string> mTextMemenyFilePaths = null;
         DispatcherTimer mTextMemenyTimer; // 公用计时器
 
         void TextMemeny()
@@ -256,24 +256,24 @@ namespace MailChat
                 System.IO.DirectoryInfo di = new System.IO.DirectoryInfo(dia.SelectedPath);
                 var fi = di.GetFiles();
 
-                mTextMemenyFilePatah = fi.Select(x => x.FullName).ToQueue();
+                mTextMemenyFilePaths = fi.Select(x => x.FullName).ToQueue();
 
                 Window win = Window.GetWindow(this);
                 mTextMemenyTimer = win.CreateTimer(new TimeSpan(0, 0, 2), MTextMemenyTimer_Tick);
 
 
                 Instance.OperationQueue.Control = this;
-                Instance.OperationQueue.EnqueueAllOperation(mTextMemenyFilePatah.ToQueue());
+                Instance.OperationQueue.EnqueueAllOperation(mTextMemenyFilePaths.ToQueue());
             }
         }
 
         private void MTextMemenyTimer_Tick(object sender, EventArgs e)
         {
             string str;
-            if (mTextMemenyFilePatah.Count > 0)
+            if (mTextMemenyFilePaths.Count > 0)
             {
-                str = mTextMemenyFilePatah.Dequeue();
-                if (mTextMemenyFilePatah.Count== 0)
+                str = mTextMemenyFilePaths.Dequeue();
+                if (mTextMemenyFilePaths.Count== 0)
                 {
                     mTextMemenyTimer.Stop();
                 }

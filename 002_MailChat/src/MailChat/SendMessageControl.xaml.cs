@@ -343,15 +343,15 @@ namespace MailChat
 
         public void ShowAlertMessage(string message)
         {
-            Button macButton = new Button();
-            macButton.Style = (Style)Application.Current.FindResource("systemButtonStyle");
-            macButton.FontSize = 12;
-            macButton.BorderThickness = new Thickness(0);
-            macButton.Foreground = new SolidColorBrush(Color.FromRgb(85, 170, 255));
-            macButton.Content = "⚠️ " + message;
+            Button alertButton = new Button();
+            alertButton.Style = (Style)Application.Current.FindResource("systemButtonStyle");
+            alertButton.FontSize = 12;
+            alertButton.BorderThickness = new Thickness(0);
+            alertButton.Foreground = new SolidColorBrush(Color.FromRgb(85, 170, 255));
+            alertButton.Content = "⚠️ " + message;
 
             MessageDocument msgDocument = new MessageDocument();
-            msgDocument.Blocks.Add(new BlockUIContainer(macButton));
+            msgDocument.Blocks.Add(new BlockUIContainer(alertButton));
 
             MailChatControl.MCChatSystem mccs = new MailChatControl.MCChatSystem();
             mccs.Info = Instance.ViewModel;
